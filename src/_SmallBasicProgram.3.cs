@@ -132,7 +132,7 @@ internal sealed partial class _SmallBasicProgram {
 									_SmallBasicProgram.gendonereg = Primitive.SetArrayValue("True", _SmallBasicProgram.gendonereg, _SmallBasicProgram.i_gen_i);
 									_SmallBasicProgram.j_gen -= 1;
 									_SmallBasicProgram.k_gen -= 1;
-								} else if (Primitive.ConvertToBoolean(Primitive.GetArrayValue(_SmallBasicProgram.blocktypes, Primitive.GetArrayValue(_SmallBasicProgram.clayer, "altblock")) != "")) {
+								} else if (Primitive.ConvertToBoolean(Primitive.op_And(Primitive.GetArrayValue(_SmallBasicProgram.blocktypes, Primitive.GetArrayValue(_SmallBasicProgram.clayer, "altblock")) != "", Primitive.GetArrayValue(_SmallBasicProgram.gendonereg, _SmallBasicProgram.i_gen_i) != "True"))) {
 									_SmallBasicProgram.map = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "altblock"), Primitive.GetArrayValue(_SmallBasicProgram.map, _SmallBasicProgram.i_gen_i), _SmallBasicProgram.i_gen), _SmallBasicProgram.map, _SmallBasicProgram.i_gen_i);
 								} else if (Primitive.ConvertToBoolean(Primitive.GetArrayValue(Primitive.GetArrayValue(_SmallBasicProgram.map, _SmallBasicProgram.i_gen_i), _SmallBasicProgram.i_gen) == "")) {
 									_SmallBasicProgram.map = Primitive.SetArrayValue(Primitive.SetArrayValue("air", Primitive.GetArrayValue(_SmallBasicProgram.map, _SmallBasicProgram.i_gen_i), _SmallBasicProgram.i_gen), _SmallBasicProgram.map, _SmallBasicProgram.i_gen_i);

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using GraphicsWindow = Microsoft.SmallBasic.Library.GraphicsWindow;
 using Primitive = Microsoft.SmallBasic.Library.Primitive;
 using Xunit;
 
@@ -61,6 +62,71 @@ static class Game
 
     public static void WaitUntil(Func<bool> condition) { WaitFor(() => condition() ? "" : null); }
 
+    // A key pressed or let go, given to the game as the window gives it.
+    public static void Press(string key, bool down = true)
+    {
+        typeof(GraphicsWindow).GetMethod("Key", Static).Invoke(null, new object[] { key, down });
+    }
+
+    // Plays through the menu's Play Game, until the game's loop runs.
+    public static void Play()
+    {
+        Start();
+        Click("Play Game");
+        WaitUntil(() => Get("cgui") == 2 && Get("renderreg") != "");
+    }
+
+    // Escape: the pause menu, up once its buttons show.
+    public static void Pause()
+    {
+        Press("Escape");
+        WaitFor(() => Button("Return to Game"));
+        Press("Escape", false);
+    }
+
+    // Leaves the game through a button of the pause menu, back to the main menu.
+    public static void Leave(string caption)
+    {
+        Pause();
+        Click(caption);
+        WaitFor(() => Button("Play Game"));
+    }
+
+    // A world of air with stone where given ("x,y"), and the player at x,y with an empty hand, for the game's own ticks.
+    public static void World(int x, int y, params string[] stones)
+    {
+        Primitive map = "";
+        for (int i = 1; i <= 53; i++)
+        {
+            Primitive column = "";
+            for (int j = 1; j <= 30; j++) column = Primitive.SetArrayValue(stones.Contains(i + "," + j) ? "stone" : "air", column, j);
+            map = Primitive.SetArrayValue(column, map, i);
+        }
+        Set("map", map);
+        Primitive pos = Primitive.SetArrayValue(y, Primitive.SetArrayValue(x, "", "x"), "y");
+        Set("cpos", pos);
+        Set("lpos", pos);
+        foreach (var name in new[] { "heldblock", "keydata", "gwlkey" }) Set(name, "");
+    }
+
+    // The bottom row of stone, and more stone.
+    public static string[] Floor(params string[] more)
+    {
+        return Enumerable.Range(1, 53).Select(x => x + ",30").Concat(more).ToArray();
+    }
+
+    // One tick of the game's loop with these keys held.
+    public static void Tick(params string[] keys)
+    {
+        foreach (var key in keys) Press(key);
+        Call("gametick");
+        foreach (var key in keys) Press(key, false);
+    }
+
+    public static string Pos() { return (Get("cpos")["x"] + "," + Get("cpos")["y"]).ToString(); }
+
+    public static string Block(int x, int y) { return Get("map")[x][y].ToString(); }
+
     // A button of the window that a player can see.
     public static Button Button(string caption)
     {
@@ -71,6 +137,13 @@ static class Game
     {
         var button = WaitFor(() => Button(caption));
         window.Invoke((Action)button.PerformClick);
+    }
+
+    // Clicks a button that the game gives another caption.
+    public static void Toggle(string caption, string next)
+    {
+        Click(caption);
+        WaitFor(() => Button(next));
     }
 
     // The message the game shows: its title and text; it is closed with its OK button.
@@ -110,7 +183,7 @@ sealed class GameProcess : IDisposable
     readonly Process process;
 
     // The content files that ship with the game.
-    public static readonly string[] Content = { };
+    public static readonly string[] Content = { "stone.b", "ground.gen" };
 
     public GameProcess()
     {

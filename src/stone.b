@@ -1,0 +1,1 @@
+stone=image\=img:#6B6B6B\;placement\=1\;gravity\=0\;mineable\=True\;placeable\=True\;;
