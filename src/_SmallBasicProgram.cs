@@ -399,7 +399,7 @@ i_img_ll = (Microsoft.SmallBasic.Library.Primitive)1;
 						
 						/* SET */
 						// Load the image
-blocktypes = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.ImageList.LoadImage(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image")), Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"), blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll));
+imglstreg = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.ImageList.LoadImage(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image")), imglstreg, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"));
 					}
 					
 					/* SET */

@@ -109,6 +109,12 @@ static class Game
         foreach (var name in new[] { "heldblock", "keydata", "gwlkey" }) Set(name, "");
     }
 
+    public static void Put(int x, int y, string block)
+    {
+        var map = Get("map");
+        Set("map", Primitive.SetArrayValue(Primitive.SetArrayValue(block, map[x], y), map, x));
+    }
+
     // The bottom row of stone, and more stone.
     public static string[] Floor(params string[] more)
     {

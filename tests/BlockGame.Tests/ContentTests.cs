@@ -1,0 +1,159 @@
+using System.Drawing;
+using System.IO;
+using Microsoft.SmallBasic.Library;
+using Xunit;
+
+public class ContentTests
+{
+    static Color Cell(int x, int y) { return Game.Picture().GetPixel((x - 1) * 16 + 8, (y - 1) * 16 + 8); }
+
+    static void Image(string name, Color color)
+    {
+        using (var image = new Bitmap(8, 8))
+        {
+            using (var g = Graphics.FromImage(image)) g.Clear(color);
+            image.Save(Path.Combine(Game.Dir, name));
+        }
+    }
+
+    // An action list as a block type holds it: each item a name and its arguments, split at spaces.
+    static Primitive Actions(params string[] items)
+    {
+        Primitive list = "";
+        for (int i = 0; i < items.Length; i++)
+        {
+            var words = items[i].Split(' ');
+            Primitive args = "";
+            for (int j = 1; j < words.Length; j++) args = Primitive.SetArrayValue(words[j], args, j);
+            list = Primitive.SetArrayValue(Primitive.SetArrayValue(args, Primitive.SetArrayValue(words[0], "", "name"), "args"), list, i + 1);
+        }
+        return list;
+    }
+
+    static void Act(params string[] items)
+    {
+        Stack.PushValue("actions_i", Actions(items));
+        Game.Call("act");
+    }
+
+    [Fact]
+    public void ContentFilesBesideTheGameAreReadAtStartAndDrawn()
+    {
+        Game.Start();
+        string[] names = { "brick.blocks", "brick.png", "wall.generator", "look.player", "face.png", "look.p" };
+        var saved = new[] { "blocktypes", "layergen", "imglstreg", "playerrenderdata" };
+        var before = System.Array.ConvertAll(saved, Game.Get);
+        try
+        {
+            Image("brick.png", Color.Firebrick);
+            Primitive brick = "image=\\brick.png;placement=1;gravity=0;mineable=True;placeable=True;";
+            System.IO.File.WriteAllText(Path.Combine(Game.Dir, "brick.blocks"), Primitive.SetArrayValue(brick, "", "brick").ToString());
+            System.IO.File.WriteAllText(Path.Combine(Game.Dir, "wall.generator"), "wall=block\\=brick\\;start\\=10\\;end\\=10\\;order\\=2\\;;");
+            System.IO.File.WriteAllText(Path.Combine(Game.Dir, "look.player"), "img:#FF00FF");
+            Game.Call("initgr");
+            Game.World(3, 9);
+            Game.Call("generate");
+            Game.Call("renderall");
+            Assert.Equal("brick", Game.Block(5, 10));
+            Assert.Equal("stone", Game.Block(5, 25));
+            Assert.Equal(Color.Firebrick.ToArgb(), Cell(5, 10).ToArgb());
+            Assert.Equal(Color.Magenta.ToArgb(), Cell(3, 9).ToArgb());
+            Game.Set("heldblock", "brick");
+            Game.Call("updaterenderheld");
+            var held = Game.Get("heldblockobj");
+            Assert.NotEqual("", held.ToString());
+            Assert.Equal(Shapes.GetLeft(Game.Get("gui")[2][1]) + 32, Shapes.GetLeft(held));
+
+            System.IO.File.Delete(Path.Combine(Game.Dir, "look.player"));
+            Image("face.png", Color.Lime);
+            System.IO.File.WriteAllText(Path.Combine(Game.Dir, "look.p"), "\\face.png");
+            Game.Call("initgr");
+            Game.Call("renderall");
+            Assert.Equal(Color.Lime.ToArgb(), Cell(3, 9).ToArgb());
+        }
+        finally
+        {
+            foreach (var name in names) System.IO.File.Delete(Path.Combine(Game.Dir, name));
+            for (int i = 0; i < saved.Length; i++) Game.Set(saved[i], before[i]);
+            Game.Set("heldblock", "");
+            Game.Call("updaterenderheld");
+        }
+    }
+
+    [Fact]
+    public void BlockActionsRunWhenMinedPlacedEnteredAndLeft()
+    {
+        Game.Start();
+        var blocktypes = Game.Get("blocktypes");
+        try
+        {
+            Primitive ore = Primitive.SetArrayValue(Actions("setblockat stone 10 10"), "", "mine");
+            ore = Primitive.SetArrayValue(Actions("setblockat air 10 10", "output"), ore, "place");
+            Primitive gate = Primitive.SetArrayValue(Actions("setheldblock stone"), "", "enter");
+            gate = Primitive.SetArrayValue(Actions("position 20 28"), gate, "leave");
+            Primitive types = Primitive.SetArrayValue(Primitive.SetArrayValue(ore, blocktypes["stone"], "action"), blocktypes, "ore");
+            Game.Set("blocktypes", Primitive.SetArrayValue(Primitive.SetArrayValue(gate, "placement=0;gravity=0;image=img:#FFD700;", "action"), types, "gate"));
+            Game.World(5, 29, Game.Floor());
+            Game.Put(6, 29, "ore");
+            Game.Put(4, 29, "gate");
+            Game.Tick("J");
+            Assert.Equal("stone", Game.Block(10, 10));
+            var place = System.Threading.Tasks.Task.Run(() => Game.Tick("J"));
+            Assert.Equal("", Game.Message()[1]);
+            place.Wait();
+            Assert.Equal("air", Game.Block(10, 10));
+            Game.Tick("Left");
+            Assert.Equal("stone", Game.Get("heldblock").ToString());
+            Game.Tick("Left");
+            Assert.Equal("20,28", Game.Pos());
+        }
+        finally { Game.Set("blocktypes", blocktypes); }
+    }
+
+    [Fact]
+    public void MineAndPlaceWorkAroundThePlayerAndSaveWritesTheWorld()
+    {
+        Game.Start();
+        Game.World(5, 29, Game.Floor("6,29"));
+        try
+        {
+            Act("mine 3", "place 1", "save");
+            Assert.Equal("air", Game.Block(6, 29));
+            Assert.Equal("stone", Game.Block(5, 28));
+            Primitive saved = System.IO.File.ReadAllText(Game.WorldFile);
+            Assert.Equal("stone", saved["map"][5][28].ToString());
+        }
+        finally { System.IO.File.Delete(Game.WorldFile); }
+    }
+
+    [Fact]
+    public void MovesStopAtTheGridsEdgesAndDefaultToOneCell()
+    {
+        Game.Start();
+        Game.World(2, 2);
+        Act("left 5", "up");
+        Assert.Equal("1,1", Game.Pos());
+        Act("right 100", "down 100");
+        Assert.Equal("53,30", Game.Pos());
+        Act("left", "up");
+        Assert.Equal("52,29", Game.Pos());
+    }
+
+    [Fact]
+    public void ActionsIgnoreCellsOffTheGridAndBlockTypesThatDoNotExist()
+    {
+        Game.Start();
+        Game.World(5, 29, Game.Floor());
+        Act("position 0 5", "position 5 31", "setblock nothing", "setblockat nothing 5 30", "mineat 5 31", "placeat 0 29");
+        Assert.Equal("5,29", Game.Pos());
+        Assert.Equal("air", Game.Block(5, 29));
+        Assert.Equal("stone", Game.Block(5, 30));
+        Assert.Equal("", Game.Get("heldblock").ToString());
+        Act("mineat 5 30", "setheldblock nothing");
+        Assert.Equal("air", Game.Block(5, 30));
+        Assert.Equal("stone", Game.Get("heldblock").ToString());
+        Act("placeat 5 30", "setheldblock stone", "setheldblock");
+        Assert.Equal("stone", Game.Block(5, 30));
+        Assert.Equal("", Game.Get("heldblock").ToString());
+    }
+}
