@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Threading.Tasks;
 using Microsoft.SmallBasic.Library;
 using Xunit;
 
@@ -81,7 +82,7 @@ public class ContentTests
     }
 
     [Fact]
-    public void BlockActionsRunWhenMinedPlacedEnteredAndLeft()
+    public async Task BlockActionsRunWhenMinedPlacedEnteredAndLeft()
     {
         Game.Start();
         var blocktypes = Game.Get("blocktypes");
@@ -98,9 +99,9 @@ public class ContentTests
             Game.Put(4, 29, "gate");
             Game.Tick("J");
             Assert.Equal("stone", Game.Block(10, 10));
-            var place = System.Threading.Tasks.Task.Run(() => Game.Tick("J"));
+            var place = Task.Run(() => Game.Tick("J"));
             Assert.Equal("", Game.Message()[1]);
-            place.Wait();
+            await place;
             Assert.Equal("air", Game.Block(10, 10));
             Game.Tick("Left");
             Assert.Equal("stone", Game.Get("heldblock").ToString());
