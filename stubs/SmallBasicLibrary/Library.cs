@@ -8,13 +8,7 @@ namespace Microsoft.SmallBasic.Library
     {
         public static Primitive GetItemCount(Primitive array) { return array.Count; }
 
-        public static Primitive GetAllIndices(Primitive array)
-        {
-            Primitive indices = "";
-            int n = 0;
-            foreach (string key in array.Keys) indices = Primitive.SetArrayValue(key, indices, ++n);
-            return indices;
-        }
+        public static Primitive GetAllIndices(Primitive array) { return Primitive.List(array.Keys); }
     }
 
     public static class Text
@@ -111,12 +105,9 @@ namespace Microsoft.SmallBasic.Library
 
         public static Primitive GetFiles(Primitive directoryPath)
         {
-            Primitive files = "";
-            int n = 0;
             string[] names = Directory.GetFiles(Local(directoryPath));
             System.Array.Sort(names, System.StringComparer.Ordinal);
-            foreach (string file in names) files = Primitive.SetArrayValue(file, files, ++n);
-            return files;
+            return Primitive.List(names);
         }
     }
 

@@ -160,6 +160,14 @@ namespace Microsoft.SmallBasic.Library
 
         internal IEnumerable<string> Keys { get { return Items.Keys; } }
 
+        // An array 1..n of these values, in their order.
+        internal static Primitive List(IEnumerable<string> values)
+        {
+            var items = new Dictionary<string, Primitive>();
+            foreach (string value in values) if (value != "") items[(items.Count + 1).ToString()] = value;
+            return new Primitive(items);
+        }
+
         public override string ToString() { return Text; }
 
         public override bool Equals(object obj) { return obj is Primitive && Same(this, (Primitive)obj); }

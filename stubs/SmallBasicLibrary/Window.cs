@@ -112,14 +112,40 @@ namespace Microsoft.SmallBasic.Library
             return image;
         }
 
-        internal static void Draw(Action<Graphics> draw)
+        // Changes what is drawn, to be painted on the next tick of the window's timer.
+        internal static void Update(Action change)
         {
             Open();
             lock (Sync)
             {
-                using (var g = Graphics.FromImage(Surface)) draw(g);
+                change();
                 Dirty = true;
             }
+        }
+
+        internal static void Draw(Action<Graphics> draw)
+        {
+            Update(() => { using (var g = Graphics.FromImage(Surface)) draw(g); });
+        }
+
+        // A change to the shape of that name; an empty or unknown name is ignored.
+        internal static void ChangeShape(Primitive name, Action<Shape> change)
+        {
+            Update(() =>
+            {
+                var shape = Find(name);
+                if (shape != null) change(shape);
+            });
+        }
+
+        // A change to the button of that name, on the window's thread; an empty or unknown name is ignored.
+        internal static void ChangeButton(Primitive name, Action<Button> change)
+        {
+            Run(() =>
+            {
+                var button = FindButton(name);
+                if (button != null) change(button);
+            });
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -273,26 +299,8 @@ namespace Microsoft.SmallBasic.Library
             shape.Fill = Window.ColorOf(GraphicsWindow.BrushColor);
             shape.Line = Window.ColorOf(GraphicsWindow.PenColor);
             string name = Window.NewName(kind);
-            Window.Draw(g => Window.Shapes.Add(new KeyValuePair<string, Shape>(name, shape)));
+            Window.Update(() => Window.Shapes.Add(new KeyValuePair<string, Shape>(name, shape)));
             return name;
-        }
-
-        static void Change(Primitive shapeName, Action<Shape> change)
-        {
-            Window.Draw(g =>
-            {
-                var shape = Window.Find(shapeName);
-                if (shape != null) change(shape);
-            });
-        }
-
-        static void ChangeButton(Primitive name, Action<Button> change)
-        {
-            Window.Run(() =>
-            {
-                var button = Window.FindButton(name);
-                if (button != null) change(button);
-            });
         }
 
         public static Primitive AddText(Primitive text)
@@ -314,7 +322,7 @@ namespace Microsoft.SmallBasic.Library
 
         public static void Move(Primitive shapeName, Primitive x, Primitive y)
         {
-            Change(shapeName, s => s.Box.Location = new PointF((float)Primitive.Number(x), (float)Primitive.Number(y)));
+            Window.ChangeShape(shapeName, s => s.Box.Location = new PointF((float)Primitive.Number(x), (float)Primitive.Number(y)));
         }
 
         public static Primitive GetLeft(Primitive shapeName)
@@ -329,27 +337,27 @@ namespace Microsoft.SmallBasic.Library
 
         public static void HideShape(Primitive shapeName)
         {
-            Change(shapeName, s => s.Hidden = true);
-            ChangeButton(shapeName, b => b.Visible = false);
+            Window.ChangeShape(shapeName, s => s.Hidden = true);
+            Window.ChangeButton(shapeName, b => b.Visible = false);
         }
 
         public static void ShowShape(Primitive shapeName)
         {
-            Change(shapeName, s => s.Hidden = false);
-            ChangeButton(shapeName, b => b.Visible = true);
+            Window.ChangeShape(shapeName, s => s.Hidden = false);
+            Window.ChangeButton(shapeName, b => b.Visible = true);
         }
 
         public static void SetOpacity(Primitive shapeName, Primitive level)
         {
-            Change(shapeName, s => s.Opacity = System.Math.Max(0, System.Math.Min(100, (int)Primitive.Number(level))));
+            Window.ChangeShape(shapeName, s => s.Opacity = System.Math.Max(0, System.Math.Min(100, (int)Primitive.Number(level))));
         }
 
-        public static void SetText(Primitive shapeName, Primitive text) { Change(shapeName, s => s.Text = text.ToString()); }
+        public static void SetText(Primitive shapeName, Primitive text) { Window.ChangeShape(shapeName, s => s.Text = text.ToString()); }
 
         public static void Remove(Primitive shapeName)
         {
-            Window.Draw(g => Window.Shapes.RemoveAll(entry => entry.Key == shapeName.ToString()));
-            ChangeButton(shapeName, b => { Window.Buttons.Remove(shapeName.ToString()); b.Dispose(); });
+            Window.Update(() => Window.Shapes.RemoveAll(entry => entry.Key == shapeName.ToString()));
+            Window.ChangeButton(shapeName, b => { Window.Buttons.Remove(shapeName.ToString()); b.Dispose(); });
         }
     }
 
@@ -386,27 +394,15 @@ namespace Microsoft.SmallBasic.Library
 
         public static void SetButtonCaption(Primitive buttonName, Primitive caption)
         {
-            Window.Run(() =>
-            {
-                var button = Window.FindButton(buttonName);
-                if (button != null) button.Text = caption.ToString();
-            });
+            Window.ChangeButton(buttonName, b => b.Text = caption.ToString());
         }
 
         // Sizes a button, or an image or rectangle shape of the same name.
         public static void SetSize(Primitive controlName, Primitive width, Primitive height)
         {
             var size = new SizeF((float)Primitive.Number(width), (float)Primitive.Number(height));
-            Window.Draw(g =>
-            {
-                var shape = Window.Find(controlName);
-                if (shape != null) shape.Box.Size = size;
-            });
-            Window.Run(() =>
-            {
-                var button = Window.FindButton(controlName);
-                if (button != null) { button.AutoSize = false; button.Size = Size.Round(size); }
-            });
+            Window.ChangeShape(controlName, s => s.Box.Size = size);
+            Window.ChangeButton(controlName, b => { b.AutoSize = false; b.Size = Size.Round(size); });
         }
     }
 
