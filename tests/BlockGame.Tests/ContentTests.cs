@@ -6,8 +6,6 @@ using Xunit;
 
 public class ContentTests
 {
-    static Color Cell(int x, int y) { return Game.Picture().GetPixel((x - 1) * 16 + 8, (y - 1) * 16 + 8); }
-
     static void Image(string name, Color color)
     {
         using (var image = new Bitmap(8, 8))
@@ -57,8 +55,8 @@ public class ContentTests
             Game.Call("renderall");
             Assert.Equal("brick", Game.Block(5, 10));
             Assert.Equal("stone", Game.Block(5, 25));
-            Assert.Equal(Color.Firebrick.ToArgb(), Cell(5, 10).ToArgb());
-            Assert.Equal(Color.Magenta.ToArgb(), Cell(3, 9).ToArgb());
+            Assert.Equal(Color.Firebrick.ToArgb(), Game.Cell(Game.Picture(), 5, 10).ToArgb());
+            Assert.Equal(Color.Magenta.ToArgb(), Game.Cell(Game.Picture(), 3, 9).ToArgb());
             Game.Set("heldblock", "brick");
             Game.Call("updaterenderheld");
             var held = Game.Get("heldblockobj");
@@ -70,7 +68,7 @@ public class ContentTests
             System.IO.File.WriteAllText(Path.Combine(Game.Dir, "look.p"), "\\face.png");
             Game.Call("initgr");
             Game.Call("renderall");
-            Assert.Equal(Color.Lime.ToArgb(), Cell(3, 9).ToArgb());
+            Assert.Equal(Color.Lime.ToArgb(), Game.Cell(Game.Picture(), 3, 9).ToArgb());
         }
         finally
         {
@@ -121,8 +119,7 @@ public class ContentTests
             Act("mine 3", "place 1", "save");
             Assert.Equal("air", Game.Block(6, 29));
             Assert.Equal("stone", Game.Block(5, 28));
-            Primitive saved = System.IO.File.ReadAllText(Game.WorldFile);
-            Assert.Equal("stone", saved["map"][5][28].ToString());
+            Assert.Equal("stone", Game.SavedWorld()["map"][5][28].ToString());
         }
         finally { System.IO.File.Delete(Game.WorldFile); }
     }

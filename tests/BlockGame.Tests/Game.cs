@@ -172,6 +172,11 @@ static class Game
         return count;
     }
 
+    // The colour at the middle of a map cell.
+    public static Color Cell(Bitmap picture, int x, int y) { return picture.GetPixel((x - 1) * 16 + 8, (y - 1) * 16 + 8); }
+
+    public static Primitive SavedWorld() { return File.ReadAllText(WorldFile); }
+
     // What the window shows of the drawing surface and the shapes.
     public static Bitmap Picture()
     {

@@ -8,10 +8,6 @@ public class PlayTests
 {
     static readonly Color Player = ColorTranslator.FromHtml("#18C4D1"), Stone = ColorTranslator.FromHtml("#6B6B6B");
 
-    static Color Cell(Bitmap picture, int x, int y) { return picture.GetPixel((x - 1) * 16 + 8, (y - 1) * 16 + 8); }
-
-    static Primitive SavedWorld() { return System.IO.File.ReadAllText(Game.WorldFile); }
-
     [Fact]
     public void NewWorldIsGeneratedAndDrawnAndThePlayerFallsToTheGround()
     {
@@ -21,9 +17,9 @@ public class PlayTests
         for (int x = 1; x <= 53; x++)
             for (int y = 1; y <= 30; y++) Assert.Equal(y >= 25 ? "stone" : "air", Game.Block(x, y));
         var picture = Game.Picture();
-        Assert.Equal(Player.ToArgb(), Cell(picture, 1, 24).ToArgb());
-        Assert.Equal(Stone.ToArgb(), Cell(picture, 1, 25).ToArgb());
-        Assert.Equal(Color.White.ToArgb(), Cell(picture, 1, 23).ToArgb());
+        Assert.Equal(Player.ToArgb(), Game.Cell(picture, 1, 24).ToArgb());
+        Assert.Equal(Stone.ToArgb(), Game.Cell(picture, 1, 25).ToArgb());
+        Assert.Equal(Color.White.ToArgb(), Game.Cell(picture, 1, 23).ToArgb());
         Game.Leave("Return to Menu");
     }
 
@@ -48,7 +44,7 @@ public class PlayTests
             Assert.Equal("air", Game.Block(5, 11));
             Assert.Equal("stone", Game.Get("heldblock").ToString());
             Assert.Equal(new[] { "False", "True", "2" }, new[] { "heldshown", "autosave", "heldlm" }.Select(n => Game.Get(n).ToString()));
-            Assert.Equal(world.ToString(), SavedWorld().ToString());
+            Assert.Equal(world.ToString(), Game.SavedWorld().ToString());
             Game.Click("Return to Menu");
             Game.WaitFor(() => Game.Button("Play Game"));
         }
@@ -159,7 +155,8 @@ public class PlayTests
         try
         {
             Game.Leave("Save and Return to Menu");
-            Assert.Equal("1,24", (SavedWorld()["pos"]["x"] + "," + SavedWorld()["pos"]["y"]).ToString());
+            var pos = Game.SavedWorld()["pos"];
+            Assert.Equal("1,24", (pos["x"] + "," + pos["y"]).ToString());
         }
         finally { System.IO.File.Delete(Game.WorldFile); }
     }
@@ -194,7 +191,7 @@ public class PlayTests
         try
         {
             Game.Leave("Return to Menu");
-            var saved = SavedWorld();
+            var saved = Game.SavedWorld();
             Assert.Equal(new[] { "False", "True", "2" }, new[] { "heldshown", "autosave", "heldlock" }.Select(n => saved[n].ToString()));
         }
         finally { System.IO.File.Delete(Game.WorldFile); }
