@@ -287,6 +287,7 @@ namespace Microsoft.SmallBasic.Library
                     message.ClientSize = new Size(System.Math.Max(label.PreferredWidth + 32, 200), label.PreferredHeight + 72);
                     ok.Location = new Point(message.ClientSize.Width - ok.Width - 16, message.ClientSize.Height - ok.Height - 12);
                     message.ShowDialog(Window.Open());
+                    Window.Open().Focus(); // the keyboard back to the game's window from the closed message
                 }
             });
         }

@@ -110,6 +110,33 @@ public class ContentTests
     }
 
     [Fact]
+    public void KeysReachTheGameAgainOnceAnOutputMessageIsClosed()
+    {
+        Game.Start();
+        var blocktypes = Game.Get("blocktypes");
+        try
+        {
+            Primitive portal = Primitive.SetArrayValue(Actions("output Entered"), "", "enter");
+            Game.Set("blocktypes", Primitive.SetArrayValue(Primitive.SetArrayValue(portal, "placement=0;gravity=1;image=img:#8A2BE2;", "action"), blocktypes, "portal"));
+            Game.World(5, 1, Game.Floor());
+            Game.Put(5, 29, "portal");
+            System.IO.File.WriteAllText(Game.WorldFile, Primitive.SetArrayValue(Game.Get("map"), Primitive.SetArrayValue(Game.Get("cpos"), "", "pos"), "map").ToString());
+            Game.Play();
+            Game.Keyboard("key Shift_L"); // the window has the keyboard while the player falls to the portal
+            Assert.Equal("Entered", Game.Message()[1]);
+            Game.Keyboard("keydown Right");
+            Game.WaitUntil(() => Game.Pos() != "5,29");
+            Game.Keyboard("keyup Right");
+            Game.Leave("Return to Menu");
+        }
+        finally
+        {
+            Game.Set("blocktypes", blocktypes);
+            System.IO.File.Delete(Game.WorldFile);
+        }
+    }
+
+    [Fact]
     public void MineAndPlaceWorkAroundThePlayerAndSaveWritesTheWorld()
     {
         Game.Start();

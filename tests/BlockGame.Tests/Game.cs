@@ -139,6 +139,9 @@ static class Game
         return window.Controls.OfType<Button>().FirstOrDefault(b => b.Text == caption && b.Visible);
     }
 
+    // Keys as the keyboard gives them through the X display to the window (xdotool's key commands).
+    public static void Keyboard(string keys) { GameProcess.Xdotool("windowfocus --sync " + window.Handle + " " + keys); }
+
     public static void Click(string caption)
     {
         var button = WaitFor(() => Button(caption));
@@ -217,7 +220,7 @@ sealed class GameProcess : IDisposable
     // This process's window of that name, once it can be seen.
     string Window(string name) { return Game.WaitFor(() => Windows(name + "$").Except(before).FirstOrDefault()); }
 
-    static void Xdotool(string arguments) { Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }).WaitForExit(); }
+    public static void Xdotool(string arguments) { Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }).WaitForExit(); }
 
     public void Click(string caption) { Xdotool("mousemove --window " + Window(caption) + " 10 10 click 1"); }
 
