@@ -31,7 +31,7 @@ internal sealed partial class _SmallBasicProgram
     } else {
       //null heldblock
       gui = Primitive.SetArrayValue(Primitive.SetArrayValue("", Primitive.GetArrayValue(gui, 2), 2), gui, 2);
-      heldbackobj = "";
+      heldblockobj = "";
       heldblock = "";
     }
     //showing tooltip and backimage

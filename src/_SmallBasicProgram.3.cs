@@ -95,7 +95,7 @@ internal sealed partial class _SmallBasicProgram {
 								}
 								_SmallBasicProgram.j_gen -= 1;
 								_SmallBasicProgram.k_gen -= 1;
-							} else if (Primitive.ConvertToBoolean(Primitive.op_And(Math.GetRandomNumber(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight")) == Math.Round(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight") / 2), _SmallBasicProgram.k_gen > 0))) {
+							} else if (Primitive.ConvertToBoolean(Primitive.op_And(Math.GetRandomNumber(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight")) == Math.Ceiling(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight") / 2), _SmallBasicProgram.k_gen > 0))) {
 								if (Primitive.ConvertToBoolean(Primitive.GetArrayValue(_SmallBasicProgram.blocktypes, Primitive.GetArrayValue(_SmallBasicProgram.clayer, "block")) != "")) {
 									_SmallBasicProgram.map = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "block"), Primitive.GetArrayValue(_SmallBasicProgram.map, _SmallBasicProgram.i_gen_i), _SmallBasicProgram.i_gen), _SmallBasicProgram.map, _SmallBasicProgram.i_gen_i);
 								} else {
@@ -123,7 +123,7 @@ internal sealed partial class _SmallBasicProgram {
 									_SmallBasicProgram.gendonereg = Primitive.SetArrayValue("True", _SmallBasicProgram.gendonereg, _SmallBasicProgram.i_gen_i);
 									_SmallBasicProgram.j_gen -= 1;
 									_SmallBasicProgram.k_gen -= 1;
-								} else if (Primitive.ConvertToBoolean(Primitive.op_And(Primitive.op_And(Math.GetRandomNumber(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight")) == Math.Round(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight") / 2), _SmallBasicProgram.k_gen > 0), Primitive.GetArrayValue(_SmallBasicProgram.gendonereg, _SmallBasicProgram.i_gen_i) != "True"))) {
+								} else if (Primitive.ConvertToBoolean(Primitive.op_And(Primitive.op_And(Math.GetRandomNumber(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight")) == Math.Ceiling(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "weight") / 2), _SmallBasicProgram.k_gen > 0), Primitive.GetArrayValue(_SmallBasicProgram.gendonereg, _SmallBasicProgram.i_gen_i) != "True"))) {
 									if (Primitive.ConvertToBoolean(Primitive.GetArrayValue(_SmallBasicProgram.blocktypes, Primitive.GetArrayValue(_SmallBasicProgram.clayer, "block")) != "")) {
 										_SmallBasicProgram.map = Primitive.SetArrayValue(Primitive.SetArrayValue(Primitive.GetArrayValue(_SmallBasicProgram.clayer, "block"), Primitive.GetArrayValue(_SmallBasicProgram.map, _SmallBasicProgram.i_gen_i), _SmallBasicProgram.i_gen), _SmallBasicProgram.map, _SmallBasicProgram.i_gen_i);
 									} else {

@@ -77,7 +77,7 @@ namespace Microsoft.SmallBasic.Library
             return random.Next(System.Math.Max((int)Primitive.Number(maxNumber), 1)) + 1;
         }
 
-        public static Primitive Round(Primitive number) { return (double)System.Math.Round(Primitive.Number(number)); }
+        public static Primitive Ceiling(Primitive number) { return (double)System.Math.Ceiling(Primitive.Number(number)); }
     }
 
     public static class File

@@ -147,6 +147,10 @@ public class ContentTests
             Assert.Equal("air", Game.Block(6, 29));
             Assert.Equal("stone", Game.Block(5, 28));
             Assert.Equal("stone", Game.SavedWorld()["map"][5][28].ToString());
+            Act("place 2 stone", "mine 4 True");
+            Assert.Equal("stone", Game.Block(6, 28));
+            Assert.Equal("air", Game.Block(6, 30));
+            Assert.Equal("", Game.Get("heldblock").ToString());
         }
         finally { System.IO.File.Delete(Game.WorldFile); }
     }

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.SmallBasic.Library;
 using Xunit;
 
@@ -208,6 +209,10 @@ public class PlayTests
             Game.Set("layergen", Primitive.SetArrayValue(ore, Primitive.SetArrayValue(layergen[1], "", 1), 2));
             Game.Call("generate");
             Assert.Equal(8, Enumerable.Range(1, 53).Count(x => Game.Block(x, 5) == "stone"));
+            ore = "block=stone;altblock=air;start=5;end=5;order=1;weight=1;min=1;max=3;";
+            Game.Set("layergen", Primitive.SetArrayValue(ore, Primitive.SetArrayValue(layergen[1], "", 1), 2));
+            Assert.True(Task.Run(() => Game.Call("generate")).Wait(5000));
+            Assert.Equal(3, Enumerable.Range(1, 53).Count(x => Game.Block(x, 5) == "stone"));
         }
         finally { Game.Set("layergen", layergen); }
     }

@@ -326,7 +326,7 @@ internal sealed partial class _SmallBasicProgram
 																				if (cactnom == "mine" || cactnom == "place")
 																				{
 																					tmpblockpos = "";
-																					if (Primitive.GetArrayValue(cactargs, 2) == "" || Primitive.GetArrayValue(blocktypes, Primitive.GetArrayValue(cactargs, 2)) == "" || Primitive.GetArrayValue(cactargs, 2) != "True")
+																					if (Primitive.GetArrayValue(cactargs, 2) == "" || cactnom == "place" && Primitive.GetArrayValue(blocktypes, Primitive.GetArrayValue(cactargs, 2)) == "" || cactnom == "mine" && Primitive.GetArrayValue(cactargs, 2) != "True")
 																					{
 																						useheld = "True";
 																					}
