@@ -92,127 +92,49 @@ internal sealed partial class _SmallBasicProgram
 	{
 		Microsoft.SmallBasic.Library.Internal.SmallBasicApplication.BeginProgram();
 
-		
-		/* SET */
 		dir = Microsoft.SmallBasic.Library.Program.Directory;
-		
-		/* SET */
 		appver = "1.0";
-		
-		/* SET */
 		appnom = "The Block Game";
-		
-		/* SET */
 		apptit = Microsoft.SmallBasic.Library.Text.Append(appnom + (Microsoft.SmallBasic.Library.Primitive)" ", appver);
-		
-		/* SET */
 		cpos = "";
-		
-		/* SET */
 		map = "";
-		
-		/* SET */
 		lbut = "";
-		
-		/* SET */
 		worldp = dir + (Microsoft.SmallBasic.Library.Primitive)"\\world.wld";
-		
-		/* SET */
 		world = "";
-		
-		/* SET */
 		gui = "";
-		
-		/* SET */
 		cgui = 0;
-		
-		/* SET */
 		ingame = "False";
-		
-		/* SET */
 		blocktypes = "";
-		
-		/* SET */
 		gwlkey = "";
-		
-		/* SET */
 		saveworld = "False";
-		
-		/* SET */
 		playerrenderdata = "";
-		
-		/* SET */
 		renderreg = "";
-		
-		/* SET */
 		imglstreg = "";
-		
-		/* SET */
 		nextrenderarr = "";
-		
-		/* SET */
 		keydata = "";
-		
-		/* SET */
 		// Last position of rendering capacity
 lpos = "";
-		
-		/* SET */
 		layergen = "";
-		
-		/* SET */
 		layergenerator = "";
-		
-		/* SET */
 		// TEMP
 toend = "False";
-		
-		/* SET */
 		pausenow = "False";
-		
-		/* SET */
 		skipnow = "False";
-		
-		/* SET */
 		heldblock = "";
-		
-		/* SET */
 		heldblockobj = "";
-		
-		/* SET */
 		heldbackobj = "";
-		
-		/* SET */
 		heldshown = "";
-		
-		/* SET */
 		heldpos = "";
-		
-		/* SET */
 		heldlm = 0;
-		
-		/* SET */
 		editblockpos = "";
-		
-		/* SET */
 		// used in renderer to load the block in edit mode when ur not sending anything
 newblock = "";
-		
-		/* SET */
 		// A BLOCK POSITION THAT THE PLAYER WANT TO MINE
 mineblockpos = "";
-		
-		/* SET */
 		// A BLOCK POSITION THAT THE PLAYER WANT TO PLACE
 placeblockpos = "";
-		
-		/* SET */
 		useheld = "";
-		
-		/* SET */
 		autosave = "False";
-		
-		/* SET */
 		@not = "True=False;False=True;";
 		
 		init();
@@ -225,69 +147,31 @@ placeblockpos = "";
 	// INIT FUNCTIONS SETTING EVERYTUNG UP
 	static internal void init()
 	{
-		
-		/* SHOW */
 		Microsoft.SmallBasic.Library.GraphicsWindow.Show();
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.Title = apptit;
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.CanResize = "False";
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.Width = (Microsoft.SmallBasic.Library.Primitive)850;
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.Height = (Microsoft.SmallBasic.Library.Primitive)480;
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.BackgroundColor = "Gray";
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.FontName = "Consolas";
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.FontSize = (Microsoft.SmallBasic.Library.Primitive)72;
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.FontBold = "True";
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.PenColor = "Red";
-		
-		/* SET */
 		Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = "Red";
-		
-		/* SET */
 		sptxt = Microsoft.SmallBasic.Library.Shapes.AddText("Quill Forge");
-		
-		/* CALLSUB */
 		// setting position of sptxt shaep on center of screen
 Microsoft.SmallBasic.Library.Shapes.Move(sptxt, (Microsoft.SmallBasic.Library.Primitive)850 / (Microsoft.SmallBasic.Library.Primitive)5, (Microsoft.SmallBasic.Library.Primitive)480 / (Microsoft.SmallBasic.Library.Primitive)3);
 
-		
-		/* CALLSUB */
 		Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)500);
-		
-		/* CALLSUB */
 		initgr();
-		
-		/* CALLSUB */
 		Microsoft.SmallBasic.Library.Program.Delay((Microsoft.SmallBasic.Library.Primitive)500);
-		
-		/* CALLSUB */
 		initrunner();
-		
-		/* CALLSUB */
 		Microsoft.SmallBasic.Library.Shapes.HideShape(sptxt);
 		}
 
 		// run this at the start for block register , render register and gen layer register etc.
 		static internal void initgr()
 			{
-				
-				/* SET */
 				// If this cannot be found in any other file
 // we use the data stored here.
 // 
@@ -296,258 +180,114 @@ Microsoft.SmallBasic.Library.Shapes.Move(sptxt, (Microsoft.SmallBasic.Library.Pr
 // 
 // NO VALID BLOCK ID CAN BE INT. NO STRING USED IN BY RUNNER ARE OK
 blocktypes = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)0, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, (Microsoft.SmallBasic.Library.Primitive)"air"), (Microsoft.SmallBasic.Library.Primitive)"placement"), blocktypes, (Microsoft.SmallBasic.Library.Primitive)"air");
-				
-				/* SET */
 				blocktypes = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"img:#ffffff", Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, (Microsoft.SmallBasic.Library.Primitive)"air"), (Microsoft.SmallBasic.Library.Primitive)"image"), blocktypes, (Microsoft.SmallBasic.Library.Primitive)"air");
-				
-				/* SET */
 				blocktypes = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)1, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, (Microsoft.SmallBasic.Library.Primitive)"air"), (Microsoft.SmallBasic.Library.Primitive)"gravity"), blocktypes, (Microsoft.SmallBasic.Library.Primitive)"air");
 
-				
-				/* SET */
 				cgenlayer = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"air_gen", cgenlayer, (Microsoft.SmallBasic.Library.Primitive)"name");
-				
-				/* SET */
 				cgenlayer = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"air", cgenlayer, (Microsoft.SmallBasic.Library.Primitive)"block");
-				
-				/* SET */
 				cgenlayer = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)1, cgenlayer, (Microsoft.SmallBasic.Library.Primitive)"start");
-				
-				/* SET */
 				cgenlayer = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)30, cgenlayer, (Microsoft.SmallBasic.Library.Primitive)"end");
-				
-				/* SET */
 				cgenlayer = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)0, cgenlayer, (Microsoft.SmallBasic.Library.Primitive)"weight");
-				
-				/* SET */
 				cgenlayer = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)0, cgenlayer, (Microsoft.SmallBasic.Library.Primitive)"order");
-				
-				/* SET */
 				cgenlayer = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"air", cgenlayer, (Microsoft.SmallBasic.Library.Primitive)"altblock");
-				
-				/* SET */
 				layergen = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(cgenlayer, layergen, (Microsoft.SmallBasic.Library.Primitive)1);
-				
-				/* SET */
 				cgenlayer = "";
-				
-				/* SET */
 				// The render register when called the renderer will check this register for if this block needs to render if not hide it.
 playerrenderdata = "";
 
-				
-				/* CALLSUB */
 				// Tells program to load playerdat.ply ig.
 initgame();
-				
-				/* IF */
 				if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(playerrenderdata == (Microsoft.SmallBasic.Library.Primitive)""))
 				{
 
-					
-					/* SET */
 					playerrenderdata = "img:#18C4D1";
 				}
-				
-				/* IF */
 				if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(Microsoft.SmallBasic.Library.Text.StartsWith(playerrenderdata, (Microsoft.SmallBasic.Library.Primitive)"img:") != "True"))
 				{
 
-					
-					/* IF */
 					if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(Microsoft.SmallBasic.Library.Primitive.op_And(Microsoft.SmallBasic.Library.Text.StartsWith(playerrenderdata, (Microsoft.SmallBasic.Library.Primitive)"\\"), Microsoft.SmallBasic.Library.Text.StartsWith(playerrenderdata, (Microsoft.SmallBasic.Library.Primitive)"\\\\") != "True")))
 					{
 
-						
-						/* SET */
 						playerrenderdata = dir + (Microsoft.SmallBasic.Library.Primitive)playerrenderdata;
 					}
-					
-					/* SET */
 					imglstreg = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.ImageList.LoadImage(playerrenderdata), imglstreg, playerrenderdata);
 				}
 
-				
-				/* SET */
 				//  The for i = loop
 bttmp = Microsoft.SmallBasic.Library.Array.GetAllIndices(blocktypes);
-				
-				/* SET */
 				//  ^
 //  |
 //  loop to load all the images at the start
 i_img_ll = (Microsoft.SmallBasic.Library.Primitive)1;
-				
-				/* WHILE */
 				while (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(i_img_ll <= Microsoft.SmallBasic.Library.Array.GetItemCount(blocktypes)))
 				{
 
-					
-					/* IF */
 					if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(Microsoft.SmallBasic.Library.Text.StartsWith(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"), (Microsoft.SmallBasic.Library.Primitive)"img:") != "True"))
 					{
 
-						
-						/* IF */
 						if (Microsoft.SmallBasic.Library.Primitive.ConvertToBoolean(Microsoft.SmallBasic.Library.Primitive.op_And(Microsoft.SmallBasic.Library.Text.StartsWith(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"), (Microsoft.SmallBasic.Library.Primitive)"\\"), Microsoft.SmallBasic.Library.Text.StartsWith(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"), (Microsoft.SmallBasic.Library.Primitive)"\\\\") != "True")))
 						{
 
-							
-							/* SET */
 							blocktypes = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.Primitive.SetArrayValue(dir + Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"), Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"), blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll));
 						}
-						
-						/* SET */
 						// Load the image
 imglstreg = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.SmallBasic.Library.ImageList.LoadImage(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image")), imglstreg, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(Microsoft.SmallBasic.Library.Primitive.GetArrayValue(blocktypes, Microsoft.SmallBasic.Library.Primitive.GetArrayValue(bttmp, i_img_ll)), (Microsoft.SmallBasic.Library.Primitive)"image"));
 					}
-					
-					/* SET */
 					// increment loop
 i_img_ll = i_img_ll + (Microsoft.SmallBasic.Library.Primitive)1;
 				}
-				
-				/* SETS */
 				cactions = "";
-				
-				/* SET */
 				kdlk = "";
-				
-				/* SET */
 				kulk = "";
-				
-				/* SET */
 				butd = 0;
-				
-				/* SET */
 				chkdel = "";
-				
-				/* SET */
 				files = "";
-				
-				/* SET */
 				i_filelod = "";
-				
-				/* SET */
 				cfile = "";
-				
-				/* SET */
 				blockfile = "";
-				
-				/* SET */
 				blockfileindx = "";
-				
-				/* SET */
 				j_filelod = "";
-				
-				/* SET */
 				genfile = "";
-				
-				/* SET */
 				genfileindx = "";
-				
-				/* SETS */
 				plyfile = "";
-				
-				/* SETS */
 				clayer = "";
-				
-				/* SETS */
 				clayertmp = "";
-				
-				/* SETS */
 				layergenerator_indx = "";
-				
-				/* SETS */
 				clayerorderset = 0;
-				
-				/* SETS */
 				gendonereg = "";
-				
-				/* SETS */
 				i_gen = 1;
-				
-				/* SETS */
 				j_gen = 0;
-				
-				/* SETS */
 				k_gen = 0;
-				
-				/* SETS */
 				i_gen_1_i = 0;
-				
-				/* SETS */
 				i_gen_1_j = 0;
-				
-				/* SETS */
 				obc = 0;
-				
-				/* SETS */
 				opc = "";
-				
-				/* SETS */
 				renderobjreg = "";
-				
-				/* SET */
 				i_odren = 0;
-				
-				/* SET */
 				i_render_x = 0;
-				
-				/* SET */
 				i_render_y = 0;
-				
-				/* SET */
 				i = 0;
-				
-				/* SET */
 				act_i = 0;
 
-				
-				/* SET */
 				bttmp = "";
-				
-				/* SET */
 				testcon1 = "";
-				
-				/* SET */
 				//  ^
 //  |
 //  tmp action name
 cactnom = "";
-				
-				/* SET */
 				//   ^
 //   |
 //   tmp args
 cactargs = "";
-				
-				/* SET */
 				testcon2 = 0;
-				
-				/* SET */
 				// TMP VALUES TO HANDLE TRANSITION IN NBM BETWEEN CUSTOM POSITIONS AND GUI POSITIONS
 tmpblockpos = "";
-				
-				/* SET */
 				blockedit_x = 0;
-				
-				/* SET */
 				blockedit_y = 0;
-				
-				/* SET */
 				blockmine_x = 0;
-				
-				/* SET */
 				blockmine_y = 0;
-				
-				/* SET */
 				tmpobnbm = 0;
-				
-				/* SET */
 				blockplace_x = 0;
-				
-				/* SET */
 				blockplace_y = 0;
 			}
 }
