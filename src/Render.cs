@@ -1,4 +1,3 @@
-#pragma warning disable
 using Microsoft.SmallBasic.Library;
 sealed partial class _SmallBasicProgram
 {
@@ -6,10 +5,10 @@ sealed partial class _SmallBasicProgram
   {
     if (Primitive.ConvertToBoolean(nextrenderarr != (Primitive) ""))
     {
-      for (i_odren = (Primitive) 1; i_odren <= Array.GetItemCount(nextrenderarr); i_odren += (Primitive) 1)
+      for (i_render = (Primitive) 1; i_render <= Array.GetItemCount(nextrenderarr); i_render += (Primitive) 1)
       {
-        i_render_x = Text.GetSubText(Primitive.GetArrayValue(nextrenderarr, i_odren), (Primitive) 1, Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_odren), (Primitive) ",") - (Primitive) 1);
-        i_render_y = Text.GetSubTextToEnd(Primitive.GetArrayValue(nextrenderarr, i_odren), Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_odren), (Primitive) ",") + (Primitive) 1);
+        i_render_x = Text.GetSubText(Primitive.GetArrayValue(nextrenderarr, i_render), (Primitive) 1, Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_render), (Primitive) ",") - (Primitive) 1);
+        i_render_y = Text.GetSubTextToEnd(Primitive.GetArrayValue(nextrenderarr, i_render), Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_render), (Primitive) ",") + (Primitive) 1);
         if (Primitive.ConvertToBoolean(Primitive.op_And(Primitive.op_And(i_render_x == Primitive.GetArrayValue(cpos, (Primitive) "x"), i_render_y == Primitive.GetArrayValue(cpos, (Primitive) "y")), Primitive.GetArrayValue(Primitive.GetArrayValue(blocktypes, Primitive.GetArrayValue(Primitive.GetArrayValue(map, i_render_x), i_render_y)), (Primitive) "placement") != (Primitive) 2)))
         {
           renderreg = Primitive.SetArrayValue(Primitive.SetArrayValue(playerrenderdata, Primitive.GetArrayValue(renderreg, i_render_x), i_render_y), renderreg, i_render_x);
@@ -39,10 +38,10 @@ sealed partial class _SmallBasicProgram
   {
     if (Primitive.ConvertToBoolean(nextrenderarr != (Primitive) ""))
     {
-      for (i_odren = (Primitive) 1; i_odren <= Array.GetItemCount(nextrenderarr); i_odren += (Primitive) 1)
+      for (i_render = (Primitive) 1; i_render <= Array.GetItemCount(nextrenderarr); i_render += (Primitive) 1)
       {
-        i_render_x = Text.GetSubText(Primitive.GetArrayValue(nextrenderarr, i_odren), (Primitive) 1, Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_odren), (Primitive) ",") - (Primitive) 1);
-        i_render_y = Text.GetSubTextToEnd(Primitive.GetArrayValue(nextrenderarr, i_odren), Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_odren), (Primitive) ",") + (Primitive) 1);
+        i_render_x = Text.GetSubText(Primitive.GetArrayValue(nextrenderarr, i_render), (Primitive) 1, Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_render), (Primitive) ",") - (Primitive) 1);
+        i_render_y = Text.GetSubTextToEnd(Primitive.GetArrayValue(nextrenderarr, i_render), Text.GetIndexOf(Primitive.GetArrayValue(nextrenderarr, i_render), (Primitive) ",") + (Primitive) 1);
         obc = GraphicsWindow.BrushColor;
         opc = GraphicsWindow.PenColor;
         GraphicsWindow.BrushColor = GraphicsWindow.BackgroundColor;
@@ -55,9 +54,9 @@ sealed partial class _SmallBasicProgram
   }
   static void renderall()
   {
-    for (i_render_x = (Primitive) 1; (Primitive) 1 < (Primitive) 0 ? i_render_x >= (Primitive) 53 : i_render_x <= (Primitive) 53; i_render_x += (Primitive) 1)
+    for (i_render_x = (Primitive) 1; i_render_x <= (Primitive) 53; i_render_x += (Primitive) 1)
     {
-      for (i_render_y = (Primitive) 1; (Primitive) 1 < (Primitive) 0 ? i_render_y >= (Primitive) 53 : i_render_y <= (Primitive) 53; i_render_y += (Primitive) 1)
+      for (i_render_y = (Primitive) 1; i_render_y <= (Primitive) 53; i_render_y += (Primitive) 1)
       {
         if (Primitive.ConvertToBoolean(Primitive.op_And(Primitive.op_And(i_render_x == Primitive.GetArrayValue(cpos, (Primitive) "x"), i_render_y == Primitive.GetArrayValue(cpos, (Primitive) "y")), Primitive.GetArrayValue(Primitive.GetArrayValue(blocktypes, Primitive.GetArrayValue(Primitive.GetArrayValue(map, i_render_x), i_render_y)), (Primitive) "placement") != (Primitive) 2)))
         {

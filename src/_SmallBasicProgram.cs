@@ -68,7 +68,7 @@ internal sealed partial class _SmallBasicProgram
 	static Microsoft.SmallBasic.Library.Primitive k_gen;
 	static Microsoft.SmallBasic.Library.Primitive gendonereg;
 	static Microsoft.SmallBasic.Library.Primitive i_gen_i;
-	static Microsoft.SmallBasic.Library.Primitive i_odren;
+	static Microsoft.SmallBasic.Library.Primitive i_render;
 	static Microsoft.SmallBasic.Library.Primitive i_render_x;
 	static Microsoft.SmallBasic.Library.Primitive i_render_y;
 	static Microsoft.SmallBasic.Library.Primitive obc;
@@ -263,7 +263,7 @@ i_img_ll = i_img_ll + (Microsoft.SmallBasic.Library.Primitive)1;
 				obc = 0;
 				opc = "";
 				renderobjreg = "";
-				i_odren = 0;
+				i_render = 0;
 				i_render_x = 0;
 				i_render_y = 0;
 				i = 0;
