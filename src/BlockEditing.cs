@@ -1,4 +1,3 @@
-using System;
 using Microsoft.SmallBasic.Library;
 internal sealed partial class _SmallBasicProgram
 {
@@ -92,10 +91,10 @@ internal sealed partial class _SmallBasicProgram
         heldblock = Primitive.GetArrayValue(Primitive.GetArrayValue(map, blockmine_x), blockmine_y);
         updaterenderheld();
       }
-      tmpobnbm = Primitive.GetArrayValue(Primitive.GetArrayValue(map, blockmine_x), blockmine_y);
+      minedblock = Primitive.GetArrayValue(Primitive.GetArrayValue(map, blockmine_x), blockmine_y);
       editblock();
-      if (Primitive.ConvertToBoolean(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(blocktypes, tmpobnbm), "action"), "mine") != "")) {
-        Stack.PushValue("actions_i", Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(blocktypes, tmpobnbm), "action"), "mine"));
+      if (Primitive.ConvertToBoolean(Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(blocktypes, minedblock), "action"), "mine") != "")) {
+        Stack.PushValue("actions_i", Primitive.GetArrayValue(Primitive.GetArrayValue(Primitive.GetArrayValue(blocktypes, minedblock), "action"), "mine"));
       }
     }
     mineblockpos = "";

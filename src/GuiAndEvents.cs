@@ -1,4 +1,3 @@
-using System;
 using Microsoft.SmallBasic.Library;
 internal sealed partial class _SmallBasicProgram
 {
@@ -81,13 +80,13 @@ internal sealed partial class _SmallBasicProgram
     internal static void onkeydown()
     {
         gwlkey = Microsoft.SmallBasic.Library.GraphicsWindow.LastKey;
-        kdlk = Microsoft.SmallBasic.Library.GraphicsWindow.LastKey;
-        keydata = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"True", keydata, kdlk);
+        lastkeydown = Microsoft.SmallBasic.Library.GraphicsWindow.LastKey;
+        keydata = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"True", keydata, lastkeydown);
     }
 
     internal static void onkeyup()
     {
-        kulk = Microsoft.SmallBasic.Library.GraphicsWindow.LastKey;
-        keydata = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"False", keydata, kulk);
+        lastkeyup = Microsoft.SmallBasic.Library.GraphicsWindow.LastKey;
+        keydata = Microsoft.SmallBasic.Library.Primitive.SetArrayValue((Microsoft.SmallBasic.Library.Primitive)"False", keydata, lastkeyup);
     }
 }

@@ -44,8 +44,8 @@ internal sealed partial class _SmallBasicProgram
 	static Microsoft.SmallBasic.Library.Primitive bttmp;
 	static Microsoft.SmallBasic.Library.Primitive i_img_ll;
 	static Microsoft.SmallBasic.Library.Primitive cactions;
-	static Microsoft.SmallBasic.Library.Primitive kdlk;
-	static Microsoft.SmallBasic.Library.Primitive kulk;
+	static Microsoft.SmallBasic.Library.Primitive lastkeydown;
+	static Microsoft.SmallBasic.Library.Primitive lastkeyup;
 	static Microsoft.SmallBasic.Library.Primitive butd;
 	static Microsoft.SmallBasic.Library.Primitive chkdel;
 	static Microsoft.SmallBasic.Library.Primitive files;
@@ -85,7 +85,7 @@ internal sealed partial class _SmallBasicProgram
 	static Microsoft.SmallBasic.Library.Primitive blockedit_y;
 	static Microsoft.SmallBasic.Library.Primitive blockmine_x;
 	static Microsoft.SmallBasic.Library.Primitive blockmine_y;
-	static Microsoft.SmallBasic.Library.Primitive tmpobnbm;
+	static Microsoft.SmallBasic.Library.Primitive minedblock;
 	static Microsoft.SmallBasic.Library.Primitive blockplace_x;
 	static Microsoft.SmallBasic.Library.Primitive blockplace_y;
 	static internal void _Main()
@@ -237,8 +237,8 @@ imglstreg = Microsoft.SmallBasic.Library.Primitive.SetArrayValue(Microsoft.Small
 i_img_ll = i_img_ll + (Microsoft.SmallBasic.Library.Primitive)1;
 				}
 				cactions = "";
-				kdlk = "";
-				kulk = "";
+				lastkeydown = "";
+				lastkeyup = "";
 				butd = 0;
 				chkdel = "";
 				files = "";
@@ -286,7 +286,7 @@ tmpblockpos = "";
 				blockedit_y = 0;
 				blockmine_x = 0;
 				blockmine_y = 0;
-				tmpobnbm = 0;
+				minedblock = 0;
 				blockplace_x = 0;
 				blockplace_y = 0;
 			}
